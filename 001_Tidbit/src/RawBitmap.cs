@@ -1,0 +1,9 @@
+namespace Tidbit
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class RawBitmap
+    {
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using Tidbit;
+using Tidbit.Animations;
+
+namespace TidbitTest.Shaders
+{
+    class TolkienShader : Shader
+    {
+        private Frame logoFrame;
+
+        /// <summary>
+        /// Converts the scaled image once; each call then returns a stored cell.
+        /// </summary>
+        public TolkienShader(string path, int width, int height)
+        {
+            this.logoFrame = new Frame(width, height);
+
+            // The image loaded here is not disposed, only the scaled copy.
+            using (Bitmap logo = new Bitmap(Image.FromFile(path), width, height))
+            {
+                var f = new Frame(width, height);
+
+                for (int x = 0; x < width; x++)
+                {
+                    for (int y = 0; y < height; y++)
+                    {
+                        Color p = logo.GetPixel(x, y);
+                        this.logoFrame[x, y] = ColorMapping.GetDitheredPixel(p);
+                    }
+                }
+            }
+        }
+
+        public override Pixel Process(Pixel pixel, int x, int y, TimeSpan time)
+        {
+            // Assumes the requested cell lies inside the constructor's size.
+            return this.logoFrame[x, y];
+        }
+    }
+}
