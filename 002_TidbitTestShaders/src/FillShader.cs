@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using Tidbit;
-using Tidbit.Animations;
 
 namespace TidbitTest.Shaders
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
 using Tidbit;
-using Tidbit.Animations;
 
 namespace TidbitTest.Shaders
 {

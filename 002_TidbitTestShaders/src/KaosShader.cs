@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tidbit;
-using Tidbit.Interpolators;
 
 namespace TidbitTest.Shaders
 {

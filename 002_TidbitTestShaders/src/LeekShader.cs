@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
 using Tidbit;
-using Tidbit.Animations;
 
 namespace TidbitTest.Shaders
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using Tidbit;
-using Tidbit.Interpolators;
 
 namespace TidbitTest.Shaders
 {

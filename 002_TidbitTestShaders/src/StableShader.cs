@@ -7,8 +7,7 @@ namespace TidbitTest.Shaders
     {
         public override Pixel Process(Pixel pixel, int x, int y, TimeSpan time)
         {
-            // Always throws, so this shader cannot be used per pixel.
-            throw new InvalidOperationException();
+            return pixel;
         }
     }
 }
