@@ -32,6 +32,7 @@ namespace TidbitTest.Shaders
                     {
                         target.Background = color;
                     }
+                    frame[x, (int)y / 2] = target;
 
                 }
             }

@@ -63,8 +63,7 @@ namespace TidbitTest.Shaders
 
         public override Pixel Process(Pixel pixel, int x, int y, TimeSpan time)
         {
-            // Only the first frame is ever shown; fps and time go unused.
-            var frame = this.frames[0];
+            var frame = this.frames[(int)(time.TotalSeconds * fps) % frames.Length];
             return frame[x, y];
         }
     }

@@ -58,8 +58,7 @@ namespace TidbitTest.Shaders
                 return s2.Process(pixel, x, y, time);
             }
 
-            // The seam column assumes an 80-column display; displayWidth is not used here.
-            int swipe = (int)(percentage * 80);
+            int swipe = (int)(percentage * displayWidth);
 
             // Columns right of the seam still show the first shader, columns left of it the
             // second.
