@@ -8,8 +8,7 @@ namespace Tidbit.Tests
 {
     public class PictureTests
     {
-        static readonly Pixel Red = new Pixel { Character = ' ', Background = ConsoleColor.Red };
-        static readonly Pixel Blue = new Pixel { Character = ' ', Background = ConsoleColor.Blue };
+        static readonly Pixel Red = ShaderTests.Red, Blue = ShaderTests.Blue;
 
         // A picture whose left half is red and right half blue.
         static string HalvesPicture()

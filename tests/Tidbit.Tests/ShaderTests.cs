@@ -8,8 +8,8 @@ namespace Tidbit.Tests
 {
     public class ShaderTests
     {
-        static readonly Pixel Red = new Pixel { Character = ' ', Background = ConsoleColor.Red };
-        static readonly Pixel Blue = new Pixel { Character = ' ', Background = ConsoleColor.Blue };
+        internal static readonly Pixel Red = new Pixel { Character = ' ', Background = ConsoleColor.Red };
+        internal static readonly Pixel Blue = new Pixel { Character = ' ', Background = ConsoleColor.Blue };
 
         static Frame Filled(int width, int height, Pixel pixel)
         {
