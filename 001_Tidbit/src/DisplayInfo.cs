@@ -58,6 +58,7 @@ namespace Tidbit
         public static int GetHighestRefreshRate()
         {
             DEVMODE dm = new DEVMODE();
+            dm.dmSize = (short)Marshal.SizeOf(typeof(DEVMODE));
             int max_rr = 60;
             // Mode indices run from 0 until the call fails, which ends the loop.
             for (int modeNum = 0; EnumDisplaySettings(null, modeNum, ref dm); modeNum++)

@@ -19,9 +19,9 @@ namespace TidbitTest.Shaders
                     // has already changed.
                     Pixel target = frame[x, (int)y / 2];
                     ConsoleColor color = Process(target, x, (int)y, time).Background;
-                    // Odd rows set the foreground (top half of the glyph), even rows the
+                    // Even rows set the foreground (top half of the glyph), odd rows the
                     // background (bottom).
-                    bool onTop = y % 2 == 1;
+                    bool onTop = y % 2 == 0;
 
                     target.Character = '▀';
                     if (onTop)

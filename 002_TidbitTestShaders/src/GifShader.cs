@@ -58,6 +58,7 @@ namespace TidbitTest.Shaders
                 }
             }
 
+            sourceImage.Dispose();
             this.frames = loadedFrames.ToArray();
         }
 

@@ -19,8 +19,8 @@ namespace TidbitTest.Shaders
         {
             this.logoFrame = new Frame(width, height);
 
-            // The image from FromFile is not disposed here, only the scaled copy.
-            using (Bitmap logo = new Bitmap(Image.FromFile(path), width, height))
+            using (Image source = Image.FromFile(path))
+            using (Bitmap logo = new Bitmap(source, width, height))
             {
                 var f = new Frame(width, height);
 

@@ -59,7 +59,8 @@ namespace TidbitTest.Shaders
                     Color pixelColor = ColorMapping.GetPixelColor(frame[x, y]);
                     // The last two arguments are width and height, so each rectangle is larger
                     // than one cell; later fills paint over the extra.
-                    gfx.FillRectangle(new SolidBrush(pixelColor), x, y, x + 1, y + 1);
+                    using (SolidBrush pixelBrush = new SolidBrush(pixelColor))
+                        gfx.FillRectangle(pixelBrush, x, y, x + 1, y + 1);
                 }
             }
 
@@ -68,21 +69,23 @@ namespace TidbitTest.Shaders
 
             Brush brush1 = Brushes.White;
             Brush brush2 = Brushes.Black;
+            Font font = new Font("Consolas", fontSize, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel);
 
             // Draw text at the top half but cut it off at the middle
             gfx.SetClip(new Rectangle(0, 0, frame.Width, (frame.Height / 2) + cutOffset));
             // The black copy drawn first at twice the offset acts as a shadow behind the white
             // text.
-            gfx.DrawString(text, new Font("Consolas", fontSize, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel), brush2, charXOffset + offset * 2 + xOffset, charYOffset + yOffset - 1);
-            gfx.DrawString(text, new Font("Consolas", fontSize, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel), brush1, charXOffset + offset + xOffset, charYOffset + yOffset);
+            gfx.DrawString(text, font, brush2, charXOffset + offset * 2 + xOffset, charYOffset + yOffset - 1);
+            gfx.DrawString(text, font, brush1, charXOffset + offset + xOffset, charYOffset + yOffset);
 
             // Draw text at the bottom half but cut it off at the middle
             gfx.SetClip(new Rectangle(0, (frame.Height / 2) + cutOffset, frame.Width, frame.Height));
-            gfx.DrawString(text, new Font("Consolas", fontSize, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel), brush2, charXOffset + offset * 2 + xOffset, charYOffset + yOffset + 1 + 1);
-            gfx.DrawString(text, new Font("Consolas", fontSize, FontStyle.Bold | FontStyle.Italic, GraphicsUnit.Pixel), brush1, charXOffset - offset + xOffset, charYOffset + yOffset + 1);
+            gfx.DrawString(text, font, brush2, charXOffset - offset * 2 + xOffset, charYOffset + yOffset + 1 + 1);
+            gfx.DrawString(text, font, brush1, charXOffset - offset + xOffset, charYOffset + yOffset + 1);
 
             // Reset the clip
             gfx.ResetClip();
+            font.Dispose();
 
             gfx.Flush();
 

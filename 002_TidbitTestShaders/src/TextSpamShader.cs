@@ -31,7 +31,7 @@ namespace TidbitTest.Shaders
             // grows.
             if (texts.Count < target && texts.Count < 300)
             {
-                var count = target - texts.Count;
+                var count = Math.Min(target, 300) - texts.Count;
 
                 // Seeded from the clock, so placement differs from run to run.
                 Random rand = new Random(DateTime.Now.Millisecond);

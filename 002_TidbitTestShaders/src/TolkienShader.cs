@@ -16,8 +16,8 @@ namespace TidbitTest.Shaders
         {
             this.logoFrame = new Frame(width, height);
 
-            // The image loaded here is not disposed, only the scaled copy.
-            using (Bitmap logo = new Bitmap(Image.FromFile(path), width, height))
+            using (Image source = Image.FromFile(path))
+            using (Bitmap logo = new Bitmap(source, width, height))
             {
                 var f = new Frame(width, height);
 

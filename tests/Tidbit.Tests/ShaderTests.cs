@@ -100,5 +100,19 @@ namespace Tidbit.Tests
             Assert.Equal('▀', frame[40, 0].Character);
             Assert.Equal(ConsoleColor.Black, frame[40, 0].Background);
         }
+
+        [Fact]
+        public void TextSpamStopsAddingTextsAt300()
+        {
+            var spam = new TextSpamShader("SPAM");
+
+            // At 1 s the growth target is 10^5 texts.
+            spam.Process(new Frame(1, 1), TimeSpan.FromSeconds(1));
+
+            var texts = (System.Collections.ICollection)typeof(TextSpamShader)
+                .GetField("texts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(spam);
+            Assert.Equal(300, texts.Count);
+        }
     }
 }

@@ -278,8 +278,9 @@ namespace TidbitTest
                 Console32.Draw(frame);
                 // Only the rest of the tick is slept, so a pass takes at least one tick. Slow
                 // passes get no sleep and are not made up.
-                if (sw.Elapsed < tickDuration)
-                    Thread.Sleep(tickDuration - sw.Elapsed);
+                TimeSpan elapsed = sw.Elapsed;
+                if (elapsed < tickDuration)
+                    Thread.Sleep(tickDuration - elapsed);
                 // Time is read from the overall stopwatch rather than summed from ticks. Slow
                 // frames therefore skip ahead instead of letting the picture drift from the music.
                 time = (stopwatch.Elapsed + startAt);
