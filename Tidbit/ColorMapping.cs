@@ -130,12 +130,12 @@ namespace Tidbit
             double closestDistance = double.MaxValue;
             for (int i = 0; i < mixedColorArray.Length; i++)
             {
-                var kvp = mixedColorArray[i];
-                var distance = GetDistance(c, kvp.Item1);
+                var entry = mixedColorArray[i];
+                var distance = GetDistance(c, entry.Item1);
                 if (distance < closestDistance)
                 {
                     closestDistance = distance;
-                    closest = kvp;
+                    closest = entry;
                 }
             }
             return closest.Item2;

@@ -253,9 +253,8 @@ namespace TidbitTest
             };
 
             Frame frame;
-            // These sizes must equal width and height, which the shaders receive. The returned
-            // frame is the single buffer drawn on every tick.
-            Timeline timeline = new Timeline(80, 25, events, out frame);
+            // The returned frame is the single buffer drawn on every tick.
+            Timeline timeline = new Timeline(width, height, events, out frame);
             
             // Without audio.wav the demo runs silently. Loading happens before the clock starts,
             // so load time cannot put the picture behind the music.
@@ -283,7 +282,7 @@ namespace TidbitTest
                     Thread.Sleep(tickDuration - elapsed);
                 // Time is read from the overall stopwatch rather than summed from ticks. Slow
                 // frames therefore skip ahead instead of letting the picture drift from the music.
-                time = (stopwatch.Elapsed + startAt);
+                time = stopwatch.Elapsed + startAt;
             }
         }
 

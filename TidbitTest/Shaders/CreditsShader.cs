@@ -19,11 +19,11 @@ namespace TidbitTest.Shaders
         {
             // The text moves right one column every 100 ms. A negative textX starts it off-screen
             // to the left.
-            double speed = time.TotalMilliseconds / (100);
+            double speed = time.TotalMilliseconds / 100;
             x -= (int)speed;
             int nx = x - textX;
             // Shifts each column by -2 to 2 rows along the text, so the line waves.
-            y -= (int)(Math.Cos((nx / 4 + speed / 2 - textX)) * 2);
+            y -= (int)(Math.Cos(nx / 4 + speed / 2 - textX) * 2);
             // Only the character and foreground are set; the incoming background passes through.
             if (y == textY && nx >= 0 && nx < text.Length)
             {

@@ -62,8 +62,8 @@ namespace TidbitTest.Shaders
             // The red term stops once t reaches 90. Its weight stays 1 up to t = 70, then falls as
             // 1/(t - 69), for example 0.1 at t = 79.
             if (t < 90)
-                r += Math.Tan((nx) / (ny + 0.1) + t) * Math.Cos(ny) * 100 * (1d / (Math.Max(70, t) - 69));
-            b -= Math.Tan((nx) / (ny - 13 * scale + 0.1) + t) * Math.Cos(ny) * 30;
+                r += Math.Tan(nx / (ny + 0.1) + t) * Math.Cos(ny) * 100 * (1d / (Math.Max(70, t) - 69));
+            b -= Math.Tan(nx / (ny - 13 * scale + 0.1) + t) * Math.Cos(ny) * 30;
 
             return ColorMapping.GetDitheredPixel(ColorMapping.SafeFromRgb(r, g, b));
         }

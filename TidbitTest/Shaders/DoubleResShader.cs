@@ -17,8 +17,8 @@ namespace TidbitTest.Shaders
                 {
                     // Both half-rows change the same cell, so each row reads a cell its other half
                     // has already changed.
-                    Pixel target = frame[x, (int)y / 2];
-                    ConsoleColor color = Process(target, x, (int)y, time).Background;
+                    Pixel target = frame[x, y / 2];
+                    ConsoleColor color = Process(target, x, y, time).Background;
                     // Even rows set the foreground (top half of the glyph), odd rows the
                     // background (bottom).
                     bool onTop = y % 2 == 0;
@@ -32,7 +32,7 @@ namespace TidbitTest.Shaders
                     {
                         target.Background = color;
                     }
-                    frame[x, (int)y / 2] = target;
+                    frame[x, y / 2] = target;
 
                 }
             }

@@ -36,10 +36,10 @@ namespace TidbitTest.Shaders
                 x += rand.Next(-20, 20);
                 y += rand.Next(-8, 8);
 
-                // NextDouble is already below 1, so each velocity falls in [-0.5, 0.5).
-                xVel = (rand.NextDouble() % 1) - 0.5;
-                yVel = (rand.NextDouble() % 1) - 0.5;
-                zVel = (rand.NextDouble() % 1) - 0.5;
+                // Each velocity falls in [-0.5, 0.5).
+                xVel = rand.NextDouble() - 0.5;
+                yVel = rand.NextDouble() - 0.5;
+                zVel = rand.NextDouble() - 0.5;
             }
         }
 
@@ -141,7 +141,7 @@ namespace TidbitTest.Shaders
 
             for (int i = totalAddedCorns; i < maxAddedCorns; i++)
             {
-                corns.Add(new KaosShader.Corn(rand));
+                corns.Add(new Corn(rand));
                 totalAddedCorns++;
             }
            

@@ -51,7 +51,7 @@ namespace TidbitTest.Shaders
                 {
                     // Squared distance with the vertical part counted twice, as in the pixel pass.
                     // Force uses d squared, so it falls with the fourth power of distance.
-                    double d = ((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) * 2);
+                    double d = (a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) * 2;
                     double v = b.x - a.x;
                     double ha = b.y - a.y;
                     double hypotenuse = Math.Sqrt(v * v  + ha* ha);
@@ -84,7 +84,7 @@ namespace TidbitTest.Shaders
             double m = 0;
             foreach (Orb o in orbs)
             {
-                double d = ((x - o.x) * (x - o.x) + (y - o.y) * (y - o.y) * 2);
+                double d = (x - o.x) * (x - o.x) + (y - o.y) * (y - o.y) * 2;
                 // m2 is 1 at an orb's centre and falls linearly to 0 where d reaches size. For
                 // example, size 30 with d 15 gives 0.5.
                 double m2 = (o.size - Math.Min(o.size, d)) / o.size;

@@ -39,8 +39,8 @@ namespace TidbitTest.Shaders
                 for (int i = 0; i < count; i++)
                 {
                     // Positions assume an 80 by 25 grid; text near the right edge is cut off.
-                    int xPos = (int)rand.Next(0, 80);
-                    int yPos = (int)rand.Next(0, 25);
+                    int xPos = rand.Next(0, 80);
+                    int yPos = rand.Next(0, 25);
 
                     this.texts.Add(new Text()
                     {

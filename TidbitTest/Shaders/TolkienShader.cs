@@ -19,8 +19,6 @@ namespace TidbitTest.Shaders
             using (Image source = Image.FromFile(path))
             using (Bitmap logo = new Bitmap(source, width, height))
             {
-                var f = new Frame(width, height);
-
                 for (int x = 0; x < width; x++)
                 {
                     for (int y = 0; y < height; y++)
